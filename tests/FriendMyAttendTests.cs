@@ -106,6 +106,14 @@ public class FriendMyAttendTests : IClassFixture<Site>
         string html = PostBack(uid, Get(uid), "gvGroup$ctl02$lbtnGroup");
         Assert.Equal(2, Items(html));
         Assert.DoesNotContain($"真名{uid}_0_1", html);
+        Assert.Single(Regex.Matches(html, "<option"));
+    }
+
+    [Fact]
+    public void PageDropDownGoesToThatPage()
+    {
+        int uid = NewUser(13);
+        Assert.Contains($"真名{uid}_0_13", PostBack(uid, Get(uid), "DropDownList1", "DropDownList1", "2"));
     }
 
     [Fact]

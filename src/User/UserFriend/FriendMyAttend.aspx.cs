@@ -113,6 +113,7 @@ public partial class User_UserFriend_FriendMyAttend : System.Web.UI.Page
         Nowpage.Text = page.ToString();
         PageSize.Text = pagecount.ToString();
         pagess.Text = pds.PageSize.ToString();
+        DropDownList1.Items.Clear();
         for (int i = 1; i <= pagecount; i++)
         {
             DropDownList1.Items.Add(i.ToString());
@@ -144,7 +145,7 @@ public partial class User_UserFriend_FriendMyAttend : System.Web.UI.Page
     }
     protected void DropDownList1_SelectedIndexChanged(object sender, EventArgs e)
     {
-        Response.Redirect("List.aspx?Currentpage=" + DropDownList1.Text);
+        Response.Redirect("FriendMyAttend.aspx?Currentpage=" + DropDownList1.Text);
     }
 
     protected List<M_UserFriendTable> GetAttendFriend(int gid, int userid,string name)
@@ -220,6 +221,7 @@ public partial class User_UserFriend_FriendMyAttend : System.Web.UI.Page
         PageSize.Text = pagecount.ToString();
         pagess.Text = pds.PageSize.ToString();
 
+        DropDownList1.Items.Clear();
         for (int i = 1; i <= pagecount; i++)
         {
             DropDownList1.Items.Add(i.ToString());
