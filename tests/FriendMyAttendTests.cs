@@ -37,11 +37,13 @@ public class FriendMyAttendTests : IClassFixture<Site>
     // uid follows `count` new users, named uid_gid_i, in group gid.
     static void Follow(int uid, int count, int gid)
     {
+        string sql = "";
         for (int i = 1; i <= count; i++)
         {
-            Sql($"INSERT INTO Users (UserName, TrueName, UserFace) VALUES ('{uid}_{gid}_{i}', '真名{uid}_{gid}_{i}', '/{i}.png');"
-                + $"INSERT INTO UserFriend (UserID, FriendID, GroupID) VALUES ({uid}, last_insert_rowid(), {gid})");
+            sql += $"INSERT INTO Users (UserName, TrueName, UserFace) VALUES ('{uid}_{gid}_{i}', '真名{uid}_{gid}_{i}', '/{i}.png');"
+                + $"INSERT INTO UserFriend (UserID, FriendID, GroupID) VALUES ({uid}, last_insert_rowid(), {gid});";
         }
+        Sql(sql);
     }
 
     static readonly HttpClient Http = new(new HttpClientHandler { UseCookies = false });
