@@ -5,7 +5,7 @@ using Mono.Data.Sqlite;
 
 namespace EvreTix.Components
 {
-    // Runs SQL on web.config's EvreTix database, args bound as @p0, @p1 ...
+    // SQL on web.config's EvreTix database, args as @p0, @p1 ...; Query reads each column into T's property of that name.
     public static class DBHelper
     {
         public static void Execute(string sql, params object[] args)
@@ -13,7 +13,6 @@ namespace EvreTix.Components
             Query<object>(sql, args);
         }
 
-        // Reads the rows into T, each column into the property of its name.
         public static List<T> Query<T>(string sql, params object[] args) where T : new()
         {
             List<T> list = new List<T>();

@@ -1,7 +1,7 @@
 <%@ Page Language="C#" AutoEventWireup="true" CodeFile="FriendMyAttend.aspx.cs" Inherits="User_UserFriend_FriendMyAttend" %>
 <!DOCTYPE html>
 <html>
-<head><meta charset="utf-8" /><title>我关注的好友</title></head>
+<head><meta charset="utf-8" /></head>
 <body>
 <form runat="server">
     <asp:HiddenField ID="HiddenUserID" runat="server" />
