@@ -26,8 +26,7 @@ public partial class User_UserFriend_FriendMyAttend : System.Web.UI.Page
     }
     private int uid
     {
-        get { if (HttpContext.Current.Request.Cookies["UserState"]["UserID"] != null) { return int.Parse(HttpContext.Current.Request.Cookies["UserState"]["UserID"].ToString()); } else { return 0; } }
-        set { this.uid = value; }
+        get { if (HttpContext.Current.Request.Cookies["UserState"]["UserID"] != null) { return int.Parse(HttpContext.Current.Request.Cookies["UserState"]["UserID"]); } else { return 0; } }
     }
     private void GetInit()
     {
@@ -84,7 +83,6 @@ public partial class User_UserFriend_FriendMyAttend : System.Web.UI.Page
 
         Allnum.Text = mu.Count.ToString();
         int pagecount = pds.PageCount;
-        int currentpage = pds.CurrentPageIndex;
         int lapage = page - 1;//上一页的传入页码
         int nextpage = page + 1;//下一页的传入页码
         int topage = pagecount;//末页的传入页码
@@ -191,7 +189,6 @@ public partial class User_UserFriend_FriendMyAttend : System.Web.UI.Page
 
         Allnum.Text = list.Count.ToString();
         int pagecount = pds.PageCount;
-        int currentpage = pds.CurrentPageIndex;
         int lapage = page - 1;//上一页的传入页码
         int nextpage = page + 1;//下一页的传入页码
         int topage = pagecount;//末页的传入页码
