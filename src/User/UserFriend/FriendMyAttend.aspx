@@ -24,7 +24,7 @@
         </ItemTemplate>
     </asp:DataList>
     共<asp:Label ID="Allnum" runat="server" />人
-    <asp:Label ID="Toppage" runat="server" /> <asp:Label ID="Nextpage" runat="server" />
+    <asp:Label ID="Toppage" runat="server" /> <asp:Label ID="Prevpage" runat="server" />
     <asp:Label ID="Downpage" runat="server" /> <asp:Label ID="Endpage" runat="server" />
     第<asp:Label ID="Nowpage" runat="server" />/<asp:Label ID="PageSize" runat="server" />页
     每页<asp:Label ID="pagess" runat="server" />人 转到

@@ -83,7 +83,7 @@ public partial class User_UserFriend_FriendMyAttend : System.Web.UI.Page
 
         Allnum.Text = mu.Count.ToString();
         int pagecount = pds.PageCount;
-        int lapage = page - 1;//上一页的传入页码
+        int prevpage = page - 1;//上一页的传入页码
         int nextpage = page + 1;//下一页的传入页码
         int topage = pagecount;//末页的传入页码
         if (pagecount <= page)
@@ -95,17 +95,17 @@ public partial class User_UserFriend_FriendMyAttend : System.Web.UI.Page
         {
             Downpage.Enabled = true;
         }
-        if (lapage <= 0)
+        if (prevpage <= 0)
         {
-            lapage = 0;
-            Nextpage.Enabled = false;
+            prevpage = 0;
+            Prevpage.Enabled = false;
         }
         else
         {
-            Nextpage.Enabled = true;
+            Prevpage.Enabled = true;
         }
         Toppage.Text = "<a href=?Currentpage=0>首页</a>";
-        Nextpage.Text = "<a href=?Currentpage=" + lapage + ">上一页</a>";
+        Prevpage.Text = "<a href=?Currentpage=" + prevpage + ">上一页</a>";
         Downpage.Text = "<a href=?Currentpage=" + nextpage + ">下一页</a>";
         Endpage.Text = "<a href=?Currentpage=" + topage + ">尾页</a>";
         Nowpage.Text = page.ToString();
@@ -189,7 +189,7 @@ public partial class User_UserFriend_FriendMyAttend : System.Web.UI.Page
 
         Allnum.Text = list.Count.ToString();
         int pagecount = pds.PageCount;
-        int lapage = page - 1;//上一页的传入页码
+        int prevpage = page - 1;//上一页的传入页码
         int nextpage = page + 1;//下一页的传入页码
         int topage = pagecount;//末页的传入页码
         if (pagecount <= page)
@@ -201,17 +201,17 @@ public partial class User_UserFriend_FriendMyAttend : System.Web.UI.Page
         {
             Downpage.Enabled = true;
         }
-        if (lapage <= 0)
+        if (prevpage <= 0)
         {
-            lapage = 0;
-            Nextpage.Enabled = false;
+            prevpage = 0;
+            Prevpage.Enabled = false;
         }
         else
         {
-            Nextpage.Enabled = true;
+            Prevpage.Enabled = true;
         }
         Toppage.Text = "<a href=?Currentpage=0>首页</a>";
-        Nextpage.Text = "<a href=?Currentpage=" + lapage + ">上一页</a>";
+        Prevpage.Text = "<a href=?Currentpage=" + prevpage + ">上一页</a>";
         Downpage.Text = "<a href=?Currentpage=" + nextpage + ">下一页</a>";
         Endpage.Text = "<a href=?Currentpage=" + topage + ">尾页</a>";
         Nowpage.Text = page.ToString();
