@@ -26,8 +26,8 @@
     共<asp:Label ID="Allnum" runat="server" />人
     <asp:Label ID="Toppage" runat="server" /> <asp:Label ID="Prevpage" runat="server" />
     <asp:Label ID="Downpage" runat="server" /> <asp:Label ID="Endpage" runat="server" />
-    第<asp:Label ID="Nowpage" runat="server" />/<asp:Label ID="PageSize" runat="server" />页
-    每页<asp:Label ID="pagess" runat="server" />人 转到
+    第<asp:Label ID="Nowpage" runat="server" />/<asp:Label ID="PageCount" runat="server" />页
+    每页<asp:Label ID="PageSize" runat="server" />人 转到
     <asp:DropDownList ID="DropDownList1" runat="server" AutoPostBack="true" OnSelectedIndexChanged="DropDownList1_SelectedIndexChanged" />页
 </form>
 </body>

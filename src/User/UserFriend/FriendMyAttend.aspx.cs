@@ -109,8 +109,8 @@ public partial class User_UserFriend_FriendMyAttend : System.Web.UI.Page
         Downpage.Text = "<a href=?Currentpage=" + nextpage + ">下一页</a>";
         Endpage.Text = "<a href=?Currentpage=" + topage + ">尾页</a>";
         Nowpage.Text = page.ToString();
-        PageSize.Text = pagecount.ToString();
-        pagess.Text = pds.PageSize.ToString();
+        PageCount.Text = pagecount.ToString();
+        PageSize.Text = pds.PageSize.ToString();
         DropDownList1.Items.Clear();
         for (int i = 1; i <= pagecount; i++)
         {
@@ -215,8 +215,8 @@ public partial class User_UserFriend_FriendMyAttend : System.Web.UI.Page
         Downpage.Text = "<a href=?Currentpage=" + nextpage + ">下一页</a>";
         Endpage.Text = "<a href=?Currentpage=" + topage + ">尾页</a>";
         Nowpage.Text = page.ToString();
-        PageSize.Text = pagecount.ToString();
-        pagess.Text = pds.PageSize.ToString();
+        PageCount.Text = pagecount.ToString();
+        PageSize.Text = pds.PageSize.ToString();
 
         DropDownList1.Items.Clear();
         for (int i = 1; i <= pagecount; i++)
